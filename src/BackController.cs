@@ -12,7 +12,7 @@ public class BackController : MonoBehaviour {
 		
 	}
 
-    void OnCollisonEnter(Collision coll) {
+    void OnCollisionEnter(Collision coll) {
         print("Pepus");
     }
 }

@@ -10,6 +10,8 @@ public class GameManager : MonoBehaviour {
     private GamePhase phase;
     [SerializeField]
     private float timeGrapPhase = 3;
+    [SerializeField]
+    private float timeShakePhase = 4;
     public float textTime;
     public Text screenText;
     public Text screenText2;
@@ -149,6 +151,7 @@ public class GameManager : MonoBehaviour {
         phase = GamePhase.ShakeIt;
         mainHand.SetTargetToFixedJoint(enemyHand.Rb);
         enemyHand.SetTargetToFixedJoint(mainHand.Rb);
+        DOVirtual.DelayedCall(timeShakePhase, () => EndShakePhase());
     }
 
     public void EndShakePhase()

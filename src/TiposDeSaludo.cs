@@ -1,0 +1,1 @@
+public enum TiposDeSaludo {Apreton, Choque, Reverencia}
