@@ -104,6 +104,7 @@ public class GameManager : MonoBehaviour {
                 {
                     SetGamePhaseEnd();
                 });
+                phase = GamePhase.End;
                 print("Acumulative Hand You : " + mainHand.AcumulativeForce + " : " + mainHand.NegativeAcumulativeForce);
                 print("Acumulative Hand Enemy: " + enemyHand.AcumulativeForce + " : " + enemyHand.NegativeAcumulativeForce);
                 break;

@@ -92,5 +92,6 @@ public class GameTests {
 		Assert.Equal(Math.Max(score, 0).ToString(), gmgr.screenText2.text);
 		Play(2.1f);
 		Assert.Equal("Game Over", gmgr.screenText.text);
+		Assert.Single(output.ToString().Split('\n'), line => line.StartsWith("Acumulative Hand You"));
 	}
 }
